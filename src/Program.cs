@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.ServiceModel;
 using System.ServiceModel.Description;
+using System.Threading.Tasks;
 using CalneVik.VelviVio.Service;
 using CalneVik.TOSCACISharedLib.Extensions;
 using CalneVik.TOSCACISharedLib.Logging;
@@ -21,6 +22,7 @@ namespace CalneVik.VelviVio
         private static ServiceHost executionServiceInstance;
         private static bool faulted = false;
         private static int restartAttempts = 0;
+        private static readonly Task<string> enterPressed = Task.Run(() => Console.ReadLine());
 
         /// <summary>
         /// Property to get the Service Instance
@@ -135,6 +137,11 @@ namespace CalneVik.VelviVio
             }
             while (restartAttempts < 10 && faulted);
 
+            if (enterPressed.IsCompleted && !faulted)
+            {
+                Environment.Exit(0);
+            }
+
             Logger.Error(MethodBase.GetCurrentMethod().DeclaringType, (MethodBase.GetCurrentMethod())?.ToString() + " Recovery did not work. Closing Service.");
             Environment.Exit(-1);
         }
@@ -149,7 +156,10 @@ namespace CalneVik.VelviVio
                 executionServiceInstance.Open();
                 ShowHeader();
                 ShowDetails();
-                Console.ReadLine();
+                while (!faulted && !enterPressed.Wait(500))
+                {
+                    // waits for ENTER, or for a fault or an unknown message that restarts the host
+                }
                 executionServiceInstance.Close();
             }
             catch(Exception e)

@@ -38,7 +38,8 @@ namespace CalneVik.VelviVio.Tests
         {
             Assert.Equal("User Credentials not valid!", Assert.Throws<ServiceException>(() => service.ExecuteWithConfig(Hash, "wrong", TwoTestCases, "junit")).Message);
             Assert.Equal("User Credentials not valid!", Assert.Throws<ServiceException>(() => service.StartExecuteWithConfig("wrong", Hash, TwoTestCases)).Message);
-            Assert.Throws<ServiceException>(() => service.GetExecutionInfo(null));
+            Assert.Throws<ServiceException>(() => service.GetExecutionInfo(Hash, Hash, null));
+            Assert.Equal("User Credentials not valid!", Assert.Throws<ServiceException>(() => service.GetExecutionInfo("wrong", Hash, null)).Message);
         }
 
         [Fact]
@@ -54,18 +55,18 @@ namespace CalneVik.VelviVio.Tests
         public void BackgroundExecutionFinishesWithItsResult()
         {
             Guid id = service.StartExecuteWithConfig(Hash, Hash, TwoTestCases);
-            CIExecutionInfo info = service.GetExecutionInfo(null);
+            CIExecutionInfo info = service.GetExecutionInfo(Hash, Hash, null);
             for (int i = 0; i < 100 && info.State == "Running"; i++)
             {
                 Thread.Sleep(100);
-                info = service.GetExecutionInfo(null);
+                info = service.GetExecutionInfo(Hash, Hash, null);
             }
 
             Assert.Equal(id, info.ExecutionId);
             Assert.Equal("Finished", info.State);
             Assert.Contains("<testcase name=\"Login\"", info.Result);
             Assert.Contains("<testcase name=\"Checkout\"", info.Result);
-            Assert.Null(service.GetExecutionInfo(info.Hash));
+            Assert.Null(service.GetExecutionInfo(Hash, Hash, info.Hash));
         }
 
         [Fact]
@@ -74,9 +75,11 @@ namespace CalneVik.VelviVio.Tests
             Guid id = service.StartExecuteWithoutConfig(Hash, Hash);
 
             Assert.Throws<ServiceException>(() => service.StartExecuteWithConfig(Hash, Hash, TwoTestCases));
-            Assert.Throws<ServiceException>(() => service.StopExecution(Guid.NewGuid()));
-            service.StopExecution(id);
-            Assert.Equal("Stopped", service.GetExecutionInfo(null).State);
+            Assert.Throws<ServiceException>(() => service.StopExecution(Hash, Hash, Guid.NewGuid()));
+            Assert.Equal("User Credentials not valid!", Assert.Throws<ServiceException>(() => service.StopExecution(Hash, "wrong", id)).Message);
+            Assert.Equal("Running", service.GetExecutionInfo(Hash, Hash, null).State);
+            service.StopExecution(Hash, Hash, id);
+            Assert.Equal("Stopped", service.GetExecutionInfo(Hash, Hash, null).State);
             Assert.NotEqual(id, service.StartExecuteWithConfig(Hash, Hash, TwoTestCases));
         }
     }

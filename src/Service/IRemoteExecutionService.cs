@@ -64,18 +64,22 @@ namespace CalneVik.VelviVio.Service
         /// <summary>
         /// Returns the current execution info 
         /// </summary>
+        /// <param name="usernameHash">The hashed username</param>
+        /// <param name="passwordHash">The hashed password</param>
         /// <param name="previousHash">The previous hash</param>
         /// <returns>the current execution info</returns>
         [OperationContract]
         [FaultContract(typeof(ServiceFault))]
-        CIExecutionInfo GetExecutionInfo(byte[] previousHash);
+        CIExecutionInfo GetExecutionInfo(string usernameHash, string passwordHash, byte[] previousHash);
 
         /// <summary>
         /// Stops the execution
         /// </summary>
+        /// <param name="usernameHash">The hashed username</param>
+        /// <param name="passwordHash">The hashed password</param>
         /// <param name="id">Execution id</param>
         [OperationContract]
         [FaultContract(typeof(ServiceFault))]
-        void StopExecution(Guid id);
+        void StopExecution(string usernameHash, string passwordHash, Guid id);
     }
 }

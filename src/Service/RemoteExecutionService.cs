@@ -82,19 +82,25 @@ namespace CalneVik.VelviVio.Service
         /// <summary>
         /// Returns the current execution info
         /// </summary>
+        /// <param name="usernameHash">The hashed username</param>
+        /// <param name="passwordHash">The hashed password</param>
         /// <param name="previousHash">The hash of the execution info of the last request</param>
         /// <returns>the current execution info</returns>
-        public CIExecutionInfo GetExecutionInfo(byte[] previousHash)
+        public CIExecutionInfo GetExecutionInfo(string usernameHash, string passwordHash, byte[] previousHash)
         {
+            CheckCredentials(usernameHash, passwordHash);
             return backgroundService.GetExecutionInfo(previousHash);
         }
 
         /// <summary>
         /// Stops the text execution by the execution id
         /// </summary>
+        /// <param name="usernameHash">The hashed username</param>
+        /// <param name="passwordHash">The hashed password</param>
         /// <param name="id">Execution Id</param>
-        public void StopExecution(Guid id)
+        public void StopExecution(string usernameHash, string passwordHash, Guid id)
         {
+            CheckCredentials(usernameHash, passwordHash);
             backgroundService.StopExecution(id);
         }
 
