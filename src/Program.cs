@@ -94,8 +94,7 @@ namespace CalneVik.VelviVio
 
             Console.WriteLine($" Service:");
             Console.WriteLine("---------------------------------------------------------");
-            var t = Type.GetType("CalneVik.VelviVio.Service.IRemoteExecutionService");
-            t?.GetMethods(BindingFlags.Public | BindingFlags.Instance).ToList().ForEach(i => Logger.Info(MethodInfo.GetCurrentMethod().DeclaringType, i.ToString()));
+            Type.GetType("CalneVik.VelviVio.Service.IRemoteExecutionService")?.GetMethods(BindingFlags.Public | BindingFlags.Instance).ToList().ForEach(i => Logger.Info(MethodInfo.GetCurrentMethod().DeclaringType, i.ToString()));
             Console.WriteLine();
 
             Console.WriteLine("Press ENTER to stop service...");
@@ -142,7 +141,7 @@ namespace CalneVik.VelviVio
                 Environment.Exit(0);
             }
 
-            Logger.Error(MethodBase.GetCurrentMethod().DeclaringType, (MethodBase.GetCurrentMethod())?.ToString() + " Recovery did not work. Closing Service.");
+            Logger.Error(MethodBase.GetCurrentMethod().DeclaringType, MethodBase.GetCurrentMethod()?.ToString() + " Recovery did not work. Closing Service.");
             Environment.Exit(-1);
         }
 

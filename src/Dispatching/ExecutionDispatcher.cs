@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using System.Xml;
 using CalneVik.TOSCACIExecution;
 using CalneVik.VelviVio.Exceptions;
 using CalneVik.TOSCACISharedLib.Extensions;
@@ -27,14 +26,12 @@ namespace CalneVik.VelviVio.Dispatching
                 if (!string.IsNullOrEmpty(config))
                 {
                     Logger.Debug(MethodInfo.GetCurrentMethod().DeclaringType, "Redirect invoked with config: " + config);
-                    XmlDocument tmpResult = new CIExecutionManager().ExecuteTest(resultType, config);
-                    result = tmpResult.OuterXml;
+                    result = new CIExecutionManager().ExecuteTest(resultType, config).OuterXml;
                 }
                 else
                 {
                     Logger.Debug(MethodInfo.GetCurrentMethod().DeclaringType, "Redirect invoked without config");
-                    XmlDocument tmpResult = new CIExecutionManager().ExecuteTest(resultType);
-                    result = tmpResult.OuterXml;
+                    result = new CIExecutionManager().ExecuteTest(resultType).OuterXml;
                 }
             }
             catch (Exception e)

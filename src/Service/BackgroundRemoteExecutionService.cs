@@ -44,8 +44,7 @@ namespace CalneVik.VelviVio.Service
         {
             try
             {
-                var res = backgroundExecutionManager.GetExecutionInfo(previousHash);
-                return res;
+                return backgroundExecutionManager.GetExecutionInfo(previousHash);
             }
             catch (Exception e)
             {
