@@ -93,7 +93,7 @@ namespace CalneVik.VelviVio.Service
         }
 
         /// <summary>
-        /// Stops the text execution by the execution id
+        /// Stops the test execution by the execution id
         /// </summary>
         /// <param name="usernameHash">The hashed username</param>
         /// <param name="passwordHash">The hashed password</param>
